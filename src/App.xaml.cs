@@ -29,6 +29,8 @@ namespace AGVSimulationTool
             // them through these static properties.
             MainManager = new Manager();
             MultiMainManager = new MultiManager();
+            MainManager.StartSendAGVStatusCycleThread();
+            MultiMainManager.StartSendMultiAGVStatusCycleThread();
         }
 
         private void TaskScheduler_UnobservedTaskException(object sender, UnobservedTaskExceptionEventArgs e)

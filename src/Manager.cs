@@ -265,7 +265,7 @@ namespace AGVSimulationTool
                     TotalReceivedMessage.Messages = string.Empty;
                 }
 
-                switch (requestInfo.Identifier)
+                switch ((uint)requestInfo.Identifier)
                 {
                     //收到心跳监控
                     case (uint)AGVMessageType.OrderHeartbeat:
@@ -676,7 +676,7 @@ namespace AGVSimulationTool
                         // effect on the next round.
                         var stations = StringExtensions.NumberStringToListIntByPunctuation(SendAGVStatusCycle.Stations);
                         var waitingStations = StringExtensions.NumberStringToListIntByPunctuation(SendAGVStatusCycle.WaitingStations);
-                        var trafficStations = CustomizeExtensions.StrToListTrafficPointByComma(SendAGVStatusCycle.TrafficStations);
+                        var trafficStations = CustomizeExtensions.StrToListTrafficPointByComma(SendAGVStatusCycle.TrafficStations) ?? new System.Collections.Generic.List<TrafficPointModel>();
                         if (stations != null && stations.Count > 0)
                         {
                          

@@ -95,6 +95,36 @@ namespace AGVSimulationTool.Model
     public enum AGVMessageType
     {
         /// <summary>
+        /// 收到心跳
+        /// </summary>
+        OrderHeartbeat = 1,
+
+        /// <summary>
+        /// 收到移动控制
+        /// </summary>
+        OrderMove = 2,
+
+        /// <summary>
+        /// 收到状态指令
+        /// </summary>
+        GetStatus = 4,
+
+        /// <summary>
+        /// 收到登录应答
+        /// </summary>
+        OrderLogin = 6,
+
+        /// <summary>
+        /// 收到任务控制
+        /// </summary>
+        OrderTask = 7,
+
+        /// <summary>
+        /// 收到交管指令
+        /// </summary>
+        OrderTraffic = 8,
+
+        /// <summary>
         /// 应答心跳
         /// </summary>
         ReplyHeartbeat = 0x1f,
