@@ -201,7 +201,7 @@ namespace AGVSimulationTool
         {
             try
             {
-                AgvAppServer.Stop();
+                AgvAppServer?.Stop();
                 IsStartServer = false;
             }
             catch (Exception e)
@@ -701,6 +701,9 @@ namespace AGVSimulationTool
                                             break;
                                         }
                                     }
+                                    // The release is used up here, so it lets the vehicle past
+                                    // exactly one waiting station.
+                                    _IsWaitingStationRelease = false;
                                 }
                                 //如果碰到流量控制站点,等待发送允许通行命令
                                 else if (trafficStations.Select(x => x.TrafficPoint).Contains(station))
@@ -743,9 +746,8 @@ namespace AGVSimulationTool
 
                                 }
 
-                                // Both releases are cleared after every station, so one release
-                                // lets the vehicle past exactly one stop.
-                                _IsWaitingStationRelease = false;
+                                // The traffic release is cleared after every station, so one
+                                // release lets the vehicle past exactly one traffic stop.
                                 _IsTrafficStationRelease = false;
                             }
                         }
@@ -798,10 +800,11 @@ namespace AGVSimulationTool
         /// </summary>
         public void StopSendAGVStatusCycleThread()
         {
-            // The thread leaves its loop after the current station or wait returns. Being a
-            // background thread, it does not keep the process alive.
+            // Waits until the thread leaves its loop after the current station or wait, so a
+            // thread started next never runs beside it.
             _IsStartSendAGVStatusCycle = false;
             _IsStartThread = false;
+            _SendAGVStatusCycleThread?.Join();
         }
         #endregion 循环发送AGV状态信息线程
 

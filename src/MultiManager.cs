@@ -98,6 +98,7 @@ namespace AGVSimulationTool
                 agvAppServer.NewSessionConnected += new SuperSocket.SocketBase.SessionHandler<AGVSession>(AgvAppServer_NewSessionConnected);
                 agvAppServer.NewRequestReceived += new SuperSocket.SocketBase.RequestHandler<AGVSession, AGVRequestInfo>(AgvAppServer_NewRequestReceived);
                 agvAppServer.SessionClosed += new SuperSocket.SocketBase.SessionHandler<AGVSession, SuperSocket.SocketBase.CloseReason>(AgvAppServer_SessionClosed);
+                ServerClients.TryAdd(agvAppServer.Name, new ConcurrentDictionary<string, AGVSession>());
                 if (!agvAppServer.Start())
                 {
                     Console.WriteLine("服务启动失败!");
@@ -106,9 +107,9 @@ namespace AGVSimulationTool
                     return;
                 }
                 // Both tables are keyed by the server name. The session handlers look the name up
-                // in ServerClients, so a server is added here only once it has started.
+                // in ServerClients, so its table is added before Start; the server is added only
+                // once it has started.
                 AgvAppServers.TryAdd(agvAppServer.Name, agvAppServer);
-                ServerClients.TryAdd(agvAppServer.Name, new ConcurrentDictionary<string, AGVSession>());
             }
             catch (Exception ex)
             {
@@ -327,9 +328,10 @@ namespace AGVSimulationTool
         public void StopSendMultiAGVStatusCycleThread()
         {
             IsStartSendMultiAGVStatusCycle = false;
-            // The thread is not joined, so it may finish the current sleep, or send one more
-            // frame, after this returns.
+            // The thread is joined, so it finishes its current sleep before this returns and a
+            // thread started next never runs beside it.
             _IsStartThread = false;
+            _SendMultiAGVStatusCycleThread?.Join();
         }
 
         public void Dispose()

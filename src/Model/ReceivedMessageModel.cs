@@ -26,9 +26,8 @@ namespace AGVSimulationTool.Model
                 try
                 {
                     // Casting an integer to an enum never throws in C#, so an identifier with no
-                    // matching member passes through as its raw number and the catch never yields
-                    // Unknown.
-                    return (ZalriDexMessageType)Identifier;
+                    // matching member is turned into Unknown here.
+                    return Enum.IsDefined(typeof(ZalriDexMessageType), (ZalriDexMessageType)Identifier) ? (ZalriDexMessageType)Identifier : ZalriDexMessageType.Unknown;
                 }
                 catch
                 {

@@ -123,7 +123,11 @@ namespace AGVSimulationTool.Model
             else
             {
                 //开启监听服务
-                App.MainManager.StartServer(Convert.ToInt16(ServerPort));
+                App.MainManager.StartServer(Convert.ToInt32(ServerPort));
+                if (!App.MainManager.IsStartServer)
+                {
+                    return;
+                }
                 StartButtonContent = "停止监听";
                 BackgroundColor = "Red";
                 Growl.Info("单独服务器已启动");

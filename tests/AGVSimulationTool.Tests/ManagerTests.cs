@@ -167,6 +167,13 @@ namespace AGVSimulationTool.Tests
                     manager.StartSendAGVStatusCycleThread();
                     var stations = Enumerable.Range(0, 6).Select(i => Station(TestSupport.ReadFrame(client))).ToList();
                     Assert.Equal(new uint[] { 5, 6, 7, 5, 6, 7 }, stations);
+
+                    // Restarted while the old thread sleeps: one thread goes on, from the first station.
+                    manager.StopSendAGVStatusCycleThread();
+                    manager.StartSendAGVStatusCycleThread();
+                    manager.SetSendAGVStatusCycle(true);
+                    stations = Enumerable.Range(0, 4).Select(i => Station(TestSupport.ReadFrame(client))).ToList();
+                    Assert.Equal(new uint[] { 5, 6, 7, 5 }, stations);
                 }
             }
             finally
