@@ -35,12 +35,12 @@ namespace AGVSimulationTool
                         continue;
                     }
                     // The whole entry is dropped unless both fields parse, so "5,x" adds nothing.
-                    if (int.TryParse(str[0], out int point) && int.TryParse(str[1], out int anhor))
+                    if (int.TryParse(str[0], out int point) && int.TryParse(str[1], out int area))
                     {
                         list.Add(new TrafficPointModel()
                         {
                             TrafficPoint = point,
-                            TrafficArea = anhor
+                            TrafficArea = area
                         });
                     }
                 }

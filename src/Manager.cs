@@ -21,7 +21,7 @@ namespace AGVSimulationTool
         #region ========字段========
         protected static uint _GlobalSerialNumber = 1;
         private static byte _FirstFrameHeader = AppConfigHelper.GetConfigByte("FirstFrameHeader");
-        private static byte _FecondFrameHeader = AppConfigHelper.GetConfigByte("SecondFrameHeader");
+        private static byte _SecondFrameHeader = AppConfigHelper.GetConfigByte("SecondFrameHeader");
         private static byte _FirstFrameEnd = AppConfigHelper.GetConfigByte("FirstFrameEnd");
         private static byte _SecondFrameEnd = AppConfigHelper.GetConfigByte("SecondFrameEnd");
         private static int _MessageID = 1;
@@ -280,12 +280,12 @@ namespace AGVSimulationTool
                                 ReceivedHeartbeat.HeartbeatSwitch = (HeartbeatSwitchType)requestInfo.FieldDatas[0];
 
                                 byte[] zalridexHeartbeatRateBytes = new byte[2];
-                                byte[] aGVHeartbeatRateBytes = new byte[2];
+                                byte[] agvHeartbeatRateBytes = new byte[2];
 
                                 Buffer.BlockCopy(requestInfo.FieldDatas, 1, zalridexHeartbeatRateBytes, 0, 2);
-                                Buffer.BlockCopy(requestInfo.FieldDatas, 3, aGVHeartbeatRateBytes, 0, 2);
+                                Buffer.BlockCopy(requestInfo.FieldDatas, 3, agvHeartbeatRateBytes, 0, 2);
                                 ReceivedHeartbeat.ZalriDexHeartbeatRate = BytesConvert.BytesToUint16Convert(zalridexHeartbeatRateBytes);
-                                ReceivedHeartbeat.AGVHeartbeatRate = BytesConvert.BytesToUint16Convert(aGVHeartbeatRateBytes);
+                                ReceivedHeartbeat.AGVHeartbeatRate = BytesConvert.BytesToUint16Convert(agvHeartbeatRateBytes);
 
                                 SendHeartbeat.ZalriDexHeartbeatRate = ReceivedHeartbeat.ZalriDexHeartbeatRate;
                                 SendHeartbeat.AGVHeartbeatRate = ReceivedHeartbeat.AGVHeartbeatRate;
@@ -476,7 +476,7 @@ namespace AGVSimulationTool
                     //帧头
                     Buffer.BlockCopy(new byte[2]
                     {
-                        _FirstFrameHeader,_FecondFrameHeader
+                        _FirstFrameHeader,_SecondFrameHeader
                     }, 0, data, 0, 2);
                     //流水号 32位无符号整型
                     Buffer.BlockCopy(BytesConvert.Uint32ToBytesConvert(_GlobalSerialNumber), 0, data, 2, 4);

@@ -68,9 +68,9 @@ namespace AGVSimulationTool
             // Ports come as one punctuation-separated string. A port that fails to start is
             // reported and skipped, so the other ports still start.
             List<int> servers = MultiServerInfo.ServerPorts.NumberStringToListIntByPunctuation();
-            foreach (var strServer in servers)
+            foreach (var port in servers)
             {
-                StartSingleServer(strServer);
+                StartSingleServer(port);
             }
             // Set even if some or all ports failed to start.
             IsStartMultiServer = true;
