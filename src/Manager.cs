@@ -261,14 +261,14 @@ namespace AGVSimulationTool
                 // triggers the flush.
                 if (_MessageID != 0 && _MessageID % 50 == 0)
                 {
-                    LogHelper.Info("Log", "已接收消息:" + TotalReceivedMessage.Messages);
+                    LogHelper.Info(_LogFolder, "已接收消息:" + TotalReceivedMessage.Messages);
                     TotalReceivedMessage.Messages = string.Empty;
                 }
 
-                switch ((uint)requestInfo.Identifier)
+                switch ((AGVMessageType)requestInfo.Identifier)
                 {
                     //收到心跳监控
-                    case (uint)AGVMessageType.OrderHeartbeat:
+                    case AGVMessageType.OrderHeartbeat:
                         try
                         {
                             // A heartbeat must carry exactly 5 bytes: 1 switch byte, a 2-byte rate
@@ -307,7 +307,7 @@ namespace AGVSimulationTool
                         }
                         break;
                     //收到移动控制指令
-                    case (uint)AGVMessageType.OrderMove:
+                    case AGVMessageType.OrderMove:
                         try
                         {
                             byte[] taskNumberBytes = new byte[4];
@@ -341,7 +341,7 @@ namespace AGVSimulationTool
                         }
                         break;
                     //收到请求AGV状态指令
-                    case (uint)AGVMessageType.GetStatus:
+                    case AGVMessageType.GetStatus:
 
                         try
                         {
@@ -361,7 +361,7 @@ namespace AGVSimulationTool
                         }
                         break;
                     //收到登入状态反馈信息
-                    case (uint)AGVMessageType.OrderLogin:
+                    case AGVMessageType.OrderLogin:
                         try
                         {
                             // An unreadable login byte is recorded as Unknown instead of keeping
@@ -375,7 +375,7 @@ namespace AGVSimulationTool
                         break;
 
                     //收到任务控制指令
-                    case (uint)AGVMessageType.OrderTask:
+                    case AGVMessageType.OrderTask:
                         try
                         {
                             // Task data needs at least 5 bytes: a 4-byte task number and a 1-byte
@@ -399,7 +399,7 @@ namespace AGVSimulationTool
                         }
                         break;
                     //收到流量控制指令
-                    case (uint)AGVMessageType.OrderTraffic:
+                    case AGVMessageType.OrderTraffic:
                         try
                         {
                             // Traffic data needs at least 5 bytes: pass order, 2-byte area and

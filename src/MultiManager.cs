@@ -95,9 +95,9 @@ namespace AGVSimulationTool
                 }
                 // Handlers are attached after Setup and before Start, so a connection accepted
                 // right after start finds its client table.
-                agvAppServer.NewSessionConnected += new SuperSocket.SocketBase.SessionHandler<AGVSession>(AgvAppServer_NewSessionConnected);
-                agvAppServer.NewRequestReceived += new SuperSocket.SocketBase.RequestHandler<AGVSession, AGVRequestInfo>(AgvAppServer_NewRequestReceived);
-                agvAppServer.SessionClosed += new SuperSocket.SocketBase.SessionHandler<AGVSession, SuperSocket.SocketBase.CloseReason>(AgvAppServer_SessionClosed);
+                agvAppServer.NewSessionConnected += AgvAppServer_NewSessionConnected;
+                agvAppServer.NewRequestReceived += AgvAppServer_NewRequestReceived;
+                agvAppServer.SessionClosed += AgvAppServer_SessionClosed;
                 ServerClients.TryAdd(agvAppServer.Name, new ConcurrentDictionary<string, AGVSession>());
                 if (!agvAppServer.Start())
                 {
@@ -207,8 +207,7 @@ namespace AGVSimulationTool
         {
             Console.WriteLine(session.RemoteEndPoint.ToString() + "连接断开. 断开原因:" + value);
             LogHelper.Info(_LogFolder, session.RemoteEndPoint.ToString() + "连接断开. 断开原因:" + value);
-            AGVSession ss_remove;
-            ServerClients[session.AppServer.Name].TryRemove(session.SessionID, out ss_remove);
+            ServerClients[session.AppServer.Name].TryRemove(session.SessionID, out _);
         }
 
         private void AgvAppServer_NewRequestReceived(AGVSession session, AGVRequestInfo requestInfo)
