@@ -148,8 +148,8 @@ namespace AGVSimulationTool
                     // The CRC covers the data segment only, not the header, serial or type.
                     var crc = DataCheck.GetCRC(fieldDatas, 0, fieldDatas.Length - 1);
                     // The two CRC bytes are reversed before they go into the frame.
-                    byte[] crc2 = crc.Reverse().ToArray();//crc高低位转换
-                    Buffer.BlockCopy(crc2, 0, fixedFrame, fieldDatas.Length + 8, 2);
+                    byte[] reversedCrc = crc.Reverse().ToArray();//crc高低位转换
+                    Buffer.BlockCopy(reversedCrc, 0, fixedFrame, fieldDatas.Length + 8, 2);
                     Buffer.BlockCopy(new byte[] { _FirstFrameEnd, _SecondFrameEnd }, 0, fixedFrame, fieldDatas.Length + 10, 2);
 
                     //发送数据包
